@@ -13,18 +13,10 @@ using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using DalveTra.CoSoG2.BasicWindows;
-using DalveTra.CoSoG2.BasicWindows.Dialogs;
 using DalveTra.CoSoG2.ComControls;
-using DalveTra.CoSoG2.ComControls.Control;
 using DalveTra.Core;
 using DalveTra.CoSoG2.ComControls.BasicPar;
 using DalveTra.CoSoG2.ComControls.BasicPar.Option;
-using DalveTra.CoSoG2.ComControls.BasicPar.SliderNumber;
-using DalveTra.CoSoG2.ComControls.BasicPar.HistNumber;
-using DalveTra.CoSoG2.ComControls.BasicPar.Message;
-using DalveTra.CoSoG2.ComControls.BasicPar.BarGraph3;
-using DalveTra.CoSoG2.ComControls.BasicPar.ExtPar;
-using DalveTra.CoSoG2.ComControls.Menus;
 using DalveTra.MeCom.Core;
 using DalveTra.MeCom.TEC;
 using OxyPlot.Wpf;
@@ -55,7 +47,7 @@ namespace DalveTra.CoSoG2.TEC {
             List<FormatStringExample> examples = new List<FormatStringExample>() {
                 new FormatStringExample() {ExampleName = "CH1 Object Temperature: Object", FormatString = "{1000;1;3;6}°C", Result = "Text shown on display: 22.132°C"},
                 new FormatStringExample() {ExampleName = "CH2 Object Temperature: Object", FormatString = "{1000;2;3;6;1;F}°F", Result = "Text shown on display: 68.003°F"},    
-                new FormatStringExample() {ExampleName = "CH1 Target Temperature: Nominal", FormatString = "{1010;1;1;5;1;K} K", Result = "Text shown on display: 288.15 K"},
+                new FormatStringExample() {ExampleName = "CH1 Target Temperature: Nominal", FormatString = "{1010;1;2;5;1;K} K", Result = "Text shown on display: 288.15 K"},
                 new FormatStringExample() {ExampleName = "TEC Error Message", FormatString = "{ERRMSG}", Result = "Display shows description of current Error"},
                 new FormatStringExample() {ExampleName = "TEC Error Information", FormatString = "{ERRINF}", Result = "Display shows Error Number, Error Instance and Error Parameter"}      
             };

@@ -1,12 +1,12 @@
 using DalveTra.MeCom.Core;
-using DalveTra.MeCom.Tec;
+using DalveTra.MeCom.TEC;
 
 namespace DalveTra.CoSoG2.TEC {
     using System.Windows;
     using System.Windows.Controls;
     using DalveTra.MeCom.Core;
     using DalveTra.CoSoG2.ComControls;
-    using DalveTra.MeCom.Tec;
+    using DalveTra.MeCom.TEC;
     using DalveTra.CoSoG2.BasicWindows;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using DalveTra.Core.Diagnostics;
-using DalveTra.Core.Globalization;
 using DalveTra.CoSoG2.BasicWindows;
 using DalveTra.CoSoG2.ComControls;
 using DalveTra.MeCom.Core;
@@ -22,13 +21,14 @@ namespace DalveTra.CoSoG2.TEC
     internal class IniImport
     {
         /// <summary>
-        /// Static and never cleared, so keys from an earlier import stay present in a later one
-        /// unless overwritten.
+        /// Cleared at the start of each import, so only the keys of the file being imported are
+        /// written.
         /// </summary>
         private static Dictionary<string, string> iniDic = new Dictionary<string, string>();
 
         internal static void RunIniImport(OpenFileDialog dialog)
         {
+            iniDic.Clear();
             try
             {
                 using (StreamReader sr = new StreamReader(dialog.FileName, Encoding.Latin1))
@@ -37,7 +37,7 @@ namespace DalveTra.CoSoG2.TEC
                     // here and the NullReferenceException lands in the catch below.
                     if (!sr.ReadLine().Equals("[SRV_PAR]"))
                     {
-                        MessageBox.Show("No valid INI-File", Application.Current.MainWindow.Title);
+                        ShowMessage("No valid INI-File");
                         return;
                     }
                     string? line;
@@ -64,10 +64,19 @@ namespace DalveTra.CoSoG2.TEC
             }
             catch (Exception ex)
             {
-                MessageBox.Show("ini File Import Error: " + ex.Message, Application.Current.MainWindow.Title);
+                ShowMessage("ini File Import Error: " + ex.Message);
                 TraceLog.Error("Exception ini Import: " + ex.ToString());
             }
         }
+        /// <summary>
+        /// Reads the main window's title apart from RunIniImport, so the import compiles where no
+        /// window can be created (a call to a Window member loads WPF's native rendering).
+        /// </summary>
+        private static void ShowMessage(string message)
+        {
+            MessageBox.Show(message, Application.Current.MainWindow.Title);
+        }
+
         /// <summary>
         /// Instance numbers are channel indices: 1..2 for TEC channels, 1..4 for display lines,
         /// 1..8 for GPIO pins. Missing keys are logged and skipped, so a partial file still imports

@@ -1,5 +1,4 @@
 using System.Windows;
-using DalveTra.CoSoG2.BasicWindows.Parts;
 using DalveTra.Core;
 using DalveTra.CoSoG2.ComControls.BasicPar;
 

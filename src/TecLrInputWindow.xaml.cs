@@ -4,7 +4,6 @@ using System.Windows;
 using DalveTra.CoSoG2.BasicWindows;
 using DalveTra.CoSoG2.ComControls;
 using DalveTra.CoSoG2.SeSoTCP;
-using DalveTra.Core.Helpers;
 
 namespace DalveTra.CoSoG2.TEC
 {

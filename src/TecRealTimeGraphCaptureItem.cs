@@ -1,7 +1,5 @@
 using System.ComponentModel;
-using DalveTra.CoSoG2.AppHost;
 using DalveTra.Core.Diagnostics;
-using DalveTra.MeCom.App;
 using DalveTra.MeCom.Core;
 using DalveTra.Core.TypeHelper;
 using DalveTra.Core.PropHelper;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using DalveTra.CoSoG2.ComControls.BasicPar.Option;
 using DalveTra.CoSoG2.CoSo;
-using DalveTra.CoSoG2.CoSo.Serialization;
 using DalveTra.WpfCore.Guide;
 using System.Windows.Navigation;
 using System.Windows.Documents;

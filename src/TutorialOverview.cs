@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using DalveTra.CoSoG2.ComControls.BasicPar.Option;
 using DalveTra.CoSoG2.CoSo;
-using DalveTra.CoSoG2.CoSo.Serialization;
 using DalveTra.WpfCore.Commands;
 using DalveTra.WpfCore.Guide;
 

@@ -42,7 +42,7 @@ namespace DalveTra.CoSoG2.TEC
 
             // The steps that follow assume bipolar mode. In any other mode the tour stops after
             // pointing the user at the mode selector.
-            if (mainWindow.SelectedOperatingMode != TecOperatingMode.Bipolar)
+            if (mainWindow.SelectedOperatingMode != OperatingModeEnum.Bipolar)
             {
                 tutorial.Steps.Add(new Step(mainWindow, "dropDownOperatingMode", "Operation Mode", "To perform this tutorial, the TEC controller must be in bipolar mode. To complete this tutorial, the TEC controller must be in bipolar mode. Please complete the tutorials from top to bottom.", PlacementMode.Right));
                 tutorial.Start();

@@ -1,3 +1,5 @@
+[assembly: System.Reflection.AssemblyVersion(VersionDefinition.Major + "." + VersionDefinition.Minor)]
+
 /// <summary>
 /// Version parts are kept as strings, so any composition elsewhere joins text rather than adding
 /// numbers.

@@ -1150,7 +1150,7 @@ namespace DalveTra.CoSoG2.CoSo
 		{
 			if (selectedOutputStageInput[channel] == OutputStageInputSelectionEnum.TemperatureController)
 			{
-				if (selectedThermalModel[channel] == ThermalModelEnum.PeltierHeatCool ||
+				if (selectedThermalModel[channel] == ThermalModelEnum.PeltierFullControl ||
 					selectedThermalModel[channel] == ThermalModelEnum.PeltierHeatCoolOnly)
 				{
 					return true;
