@@ -93,7 +93,7 @@ namespace DalveTra.CoSoG2.InterfaceManager
             {
                 try
                 {
-                    if (QuerySet.IsReady)
+                    if (QuerySet.IsReady && LiveConnectionCriteria.Ftdi.Use && LiveConnectionCriteria.Ftdi.TryConnecting)
                         Poll();
                     else
                         SetUp();
@@ -117,6 +117,7 @@ namespace DalveTra.CoSoG2.InterfaceManager
                 device.BranchId != criteria.General.BranchId ? $"branch {device.BranchId} not accepted" : null;
             if (refusal != null)
             {
+                QuerySet.SetIsReady(false);
                 QuerySet.Device = null;
                 QuerySet.VersionIsOK = false;
                 if (refusal != lastRefusal)
