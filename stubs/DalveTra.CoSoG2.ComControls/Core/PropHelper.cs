@@ -53,13 +53,10 @@ namespace DalveTra.Core.PropHelper
 
     public class PropObservableEventArgs<T> : EventArgs
     {
-        public PropObservableEventArgs(T oldValue, T newValue)
+        public PropObservableEventArgs(T newValue)
         {
-            OldValue = oldValue;
             NewValue = newValue;
         }
-
-        public T OldValue { get; }
 
         public T NewValue { get; }
     }
@@ -78,9 +75,8 @@ namespace DalveTra.Core.PropHelper
             {
                 if (EqualityComparer<T>.Default.Equals(this.value, value))
                     return;
-                T old = this.value;
                 this.value = value;
-                PropObservableChanged?.Invoke(this, new PropObservableEventArgs<T>(old, value));
+                PropObservableChanged?.Invoke(this, new PropObservableEventArgs<T>(value));
             }
         }
     }

@@ -82,7 +82,7 @@ namespace DalveTra.MeCom.Core
 
     public class MeComG2Cmd
     {
-        public enum MeParType { Int32, Float32, String }
+        public enum MeParType { String }
 
         private readonly MeComQuerySet querySet;
 
