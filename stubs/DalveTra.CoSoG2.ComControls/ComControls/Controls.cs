@@ -25,7 +25,13 @@ namespace DalveTra.CoSoG2.ComControls.BasicPar
         {
             TxtInput = new TextBox { MinWidth = 90 };
             TxtInput.PreviewKeyDown += TxtInput_PreviewKeyDown;
-            TxtInput.LostKeyboardFocus += (_, _) => editing = false;
+            TxtInput.LostKeyboardFocus += (_, _) =>
+            {
+                // A value typed but not written with Enter gives way to the device value again.
+                editing = false;
+                if (Par?.Value != null)
+                    ShowValue(Par.Value);
+            };
             ValueElement = TxtInput;
 
             // The parameter's tool tip window: its id and the "Show in Graph" check.
