@@ -2,7 +2,6 @@
 // it, checks identification, branch and firmware range, reads every registered parameter, sets the
 // query set ready and then polls the registered parameters about once a second.
 using System;
-using System.Collections;
 using System.Linq;
 using System.Windows;
 using DalveTra.Core.Diagnostics;

@@ -18,15 +18,9 @@ namespace DalveTra.MeCom.TEC
     {
         public class HwInfo
         {
-            private MeComQuerySet querySet;
-
             public event Action<HwInfo> HwInfoChanged;
 
-            public MeComQuerySet QuerySet
-            {
-                get => querySet;
-                set => querySet = value;
-            }
+            public MeComQuerySet QuerySet { get; set; }
 
             public TecDeviceType DeviceType { get; private set; }
 
@@ -42,12 +36,12 @@ namespace DalveTra.MeCom.TEC
 
             public void Initialize()
             {
-                querySet.ReadyChanged += isReady =>
+                QuerySet.ReadyChanged += isReady =>
                 {
                     if (isReady)
                         Read();
                 };
-                if (querySet.IsReady)
+                if (QuerySet.IsReady)
                     Read();
             }
 
@@ -55,7 +49,7 @@ namespace DalveTra.MeCom.TEC
             {
                 try
                 {
-                    var cmd = new MeComG2Cmd(querySet);
+                    var cmd = new MeComG2Cmd(QuerySet);
                     DeviceType = (TecDeviceType)Convert.ToInt32(cmd.GetValue(DeviceStandIn.DeviceTypeParameter, 1));
                     SerialNumber = Convert.ToInt32(cmd.GetValue(DeviceStandIn.SerialNumberParameter, 1));
                 }
