@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows;
 using DalveTra.CoSoG2.CoSo;
 using DalveTra.WpfCore.Guide;
 using System.Windows.Controls.Primitives;
@@ -57,12 +56,12 @@ namespace DalveTra.CoSoG2.TEC
 
 
 
-            // Both steps point at the same field: first how a value reaches the device, then its
-            // tool tip window.
+            // The first step points at a field the user sets, the target temperature in the output
+            // overview; the tool tip window step at a measured one.
             string msgParameterField =
                 $"Each parameter field shows the current value of the device and is updated about once per second. To change a value, type the new value and press <strong>Enter</strong>: it is written to the device at once.";
 
-            tutorial.Steps.Add(new Step(mainWindow, "numHR1TempOut", "Parameter Fields", msgParameterField, PlacementMode.Right));
+            tutorial.Steps.Add(new Step(mainWindow, "numTarTemp", "Parameter Fields", msgParameterField, PlacementMode.Right));
 
 
             string msgToolTipWindow =

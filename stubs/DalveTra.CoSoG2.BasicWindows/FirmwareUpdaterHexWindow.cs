@@ -24,8 +24,7 @@ namespace DalveTra.CoSoG2.BasicWindows
         {
             this.querySet = querySet;
             Title = "Firmware Updater";
-            if (double.IsNaN(Width))
-                Width = 600; // unless WindowPlace restored the size
+            Width = 600;
             SizeToContent = SizeToContent.Height;
             update.Margin = new Thickness(0, 8, 0, 0);
             update.Click += Update_Click;

@@ -18,8 +18,7 @@ namespace DalveTra.CoSoG2.BasicWindows
         public LogWindow()
         {
             Title = "Log";
-            if (double.IsNaN(Width))
-                (Width, Height) = (700, 400); // unless WindowPlace restored the size
+            (Width, Height) = (700, 400);
             var export = new Button { Content = "Export CSV...", HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(0, 0, 0, 6), Padding = new Thickness(8, 2, 8, 2) };
             export.Click += Export_Click;
             DockPanel.SetDock(export, Dock.Top);

@@ -10,8 +10,7 @@ namespace DalveTra.CoSoG2.BasicWindows
         public TraceWindow()
         {
             Title = "Trace";
-            if (double.IsNaN(Width))
-                (Width, Height) = (700, 400); // unless WindowPlace restored the size
+            (Width, Height) = (700, 400);
             var list = new ListBox();
             foreach (string entry in TraceLog.Entries)
                 list.Items.Add(entry);

@@ -25,13 +25,14 @@ namespace DalveTra.CoSoG2.ComControls
             nameof(MeParInst), typeof(byte), typeof(ComControlBase), new PropertyMetadata((byte)1, OnAddressChanged));
 
         public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register(
-            nameof(Caption), typeof(string), typeof(ComControlBase), new PropertyMetadata(""));
+            nameof(Caption), typeof(string), typeof(ComControlBase), new PropertyMetadata("", OnCaptionChanged));
 
+        /// <summary>The caption column, left out while the caption is empty.</summary>
+        private readonly TextBlock caption = new() { MinWidth = 160, Margin = new Thickness(0, 0, 5, 0), VerticalAlignment = VerticalAlignment.Center, Visibility = Visibility.Collapsed };
         private readonly ContentControl valueHost = new() { VerticalAlignment = VerticalAlignment.Center };
 
         protected ComControlBase()
         {
-            var caption = new TextBlock { MinWidth = 160, Margin = new Thickness(0, 0, 5, 0), VerticalAlignment = VerticalAlignment.Center };
             caption.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding(nameof(Caption)) { Source = this });
             var panel = new DockPanel { Margin = new Thickness(2) };
             panel.Children.Add(caption);
@@ -112,6 +113,9 @@ namespace DalveTra.CoSoG2.ComControls
             ShowValue(Par.Value);
             RaiseUpdateSiblings?.Invoke(this, new UpdateSiblingsEventArgs());
         }
+
+        private static void OnCaptionChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) =>
+            ((ComControlBase)d).caption.Visibility = string.IsNullOrEmpty((string)e.NewValue) ? Visibility.Collapsed : Visibility.Visible;
 
         private static void OnAddressChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {

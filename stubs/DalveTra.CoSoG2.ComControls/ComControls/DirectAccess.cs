@@ -1,6 +1,5 @@
 // Stand-in for the framework's direct parameter access (no WPF types): values by (id, instance)
 // through the registered parameters, else straight from the device.
-using System;
 using System.Globalization;
 using System.Linq;
 using DalveTra.CoSoG2.ComControls.BasicPar;

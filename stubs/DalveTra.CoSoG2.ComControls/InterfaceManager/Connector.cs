@@ -92,7 +92,7 @@ namespace DalveTra.CoSoG2.InterfaceManager
             {
                 try
                 {
-                    if (QuerySet.IsReady && LiveConnectionCriteria.Ftdi.Use && LiveConnectionCriteria.Ftdi.TryConnecting)
+                    if (QuerySet.IsReady && GetRefusal(DeviceStandIn.Instance) == null)
                         Poll();
                     else
                         SetUp();
@@ -108,12 +108,8 @@ namespace DalveTra.CoSoG2.InterfaceManager
 
         private void SetUp()
         {
-            ConnectionCriteria criteria = LiveConnectionCriteria;
             DeviceStandIn device = DeviceStandIn.Instance;
-            string refusal =
-                !criteria.Ftdi.Use || !criteria.Ftdi.TryConnecting ? "connecting is switched off" :
-                device.Identification != criteria.General.DeviceIdentification ? $"device identification \"{device.Identification}\" not accepted" :
-                device.BranchId != criteria.General.BranchId ? $"branch {device.BranchId} not accepted" : null;
+            string refusal = GetRefusal(device);
             if (refusal != null)
             {
                 QuerySet.SetIsReady(false);
@@ -136,6 +132,15 @@ namespace DalveTra.CoSoG2.InterfaceManager
                 TraceLog.Info("Connected to {0}, firmware {1}", device.Identification.Trim(), device.FirmwareVersion);
                 QuerySet.SetIsReady(true);
             }
+        }
+
+        /// <summary>Why the criteria do not allow a link to the device, null where they do.</summary>
+        private string GetRefusal(DeviceStandIn device)
+        {
+            ConnectionCriteria criteria = LiveConnectionCriteria;
+            return !criteria.Ftdi.Use || !criteria.Ftdi.TryConnecting ? "connecting is switched off" :
+                device.Identification != criteria.General.DeviceIdentification ? $"device identification \"{device.Identification}\" not accepted" :
+                device.BranchId != criteria.General.BranchId ? $"branch {device.BranchId} not accepted" : null;
         }
 
         private void Poll()

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using DalveTra.Core.Threading;
 using DalveTra.MeCom.Core;
 
@@ -25,6 +24,7 @@ namespace DalveTra.MeCom.TEC.CRTVStream
         private const int PeriodMs = 100;
         private static readonly TimeSpan KeptSpan = TimeSpan.FromHours(1);
 
+        private readonly MeComQuerySet querySet;
         private readonly MeComG2Cmd cmd;
         private readonly List<CRTVStreamSample> samples = new();
         private CRTVStreamChannel[] channels = Array.Empty<CRTVStreamChannel>();
@@ -32,6 +32,7 @@ namespace DalveTra.MeCom.TEC.CRTVStream
 
         public CRTVStreamHandler(MeComQuerySet querySet)
         {
+            this.querySet = querySet;
             cmd = new MeComG2Cmd(querySet);
         }
 
@@ -85,6 +86,8 @@ namespace DalveTra.MeCom.TEC.CRTVStream
                     lastTime.Clear();
                     lastValue.Clear();
                 }
+                if (!querySet.IsReady)
+                    continue;
                 DateTime now = DateTime.Now;
                 var sample = new CRTVStreamSample { Time = now };
                 for (int i = 0; i < current.Length; i++)

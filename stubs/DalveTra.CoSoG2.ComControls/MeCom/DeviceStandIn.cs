@@ -1,9 +1,9 @@
 // Stand-in for the controller device, which is not here. A plain in-process parameter table keyed by
-// (id, instance): every value is 0 (text parameters empty) until written. No thermal simulation, no
-// random values. It also holds the identification, firmware version, device type and serial number
-// that a connection checks, the lookup table it was sent with a status per channel, the firmware
-// image its boot loader was sent, and a reset. The licence status parameters read as a trial and
-// refuse every write.
+// (id, instance): the device type and serial number are preset, every other value is 0 (text parameters
+// empty) until written. No thermal simulation, no random values. It also holds the identification and
+// firmware version that a connection checks, the lookup table it was sent with a status per channel,
+// the firmware image its boot loader was sent, and a reset. The licence status parameters read as a
+// trial and refuse every write.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,21 +18,23 @@ namespace DalveTra.MeCom.Core
     {
         public const ushort DeviceTypeParameter = 100;
         public const ushort SerialNumberParameter = 102;
-        public const ushort LutStartParameter = 52002;
-        public const ushort LutStopParameter = 52003;
+        private const ushort LutStartParameter = 52002;
+        private const ushort LutStopParameter = 52003;
 
         /// <summary>The status of each feature licence: 1 is a trial.</summary>
-        public static readonly ushort[] LicenceStatusParameters = { 53101, 53121, 53131 };
+        private static readonly ushort[] LicenceStatusParameters = { 53101, 53121, 53131 };
 
         /// <summary>Parameters that hold text: display texts and the user notes.</summary>
-        public static readonly ushort[] TextParameters = { 6024, 6025, 6026, 52100 };
+        private static readonly ushort[] TextParameters = { 6024, 6025, 6026, 52100 };
 
-        public const int LutChannelCount = 4;
+        private const int LutChannelCount = 4;
 
         private readonly Dictionary<(ushort, byte), object> parameters = new();
         private readonly DateTime bootTime = DateTime.Now;
         private List<double[]> lookupTable = new();
         private readonly LutG1Status[] lutStatus = new LutG1Status[LutChannelCount + 1];
+        private readonly SortedDictionary<uint, byte[]> firmwareImage = new();
+        private int resetCount;
 
         public DeviceStandIn()
         {
@@ -49,10 +51,6 @@ namespace DalveTra.MeCom.Core
 
         public float FirmwareVersion { get; } = 6.32f;
 
-        public int ResetCount { get; private set; }
-
-        public SortedDictionary<uint, byte[]> FirmwareImage { get; } = new();
-
         public object GetValue(ushort id, byte instance)
         {
             if (LicenceStatusParameters.Contains(id))
@@ -68,14 +66,14 @@ namespace DalveTra.MeCom.Core
             object stored = TextParameters.Contains(id) ? Convert.ToString(value, CultureInfo.InvariantCulture) : Convert.ToDouble(value, CultureInfo.InvariantCulture);
             lock (parameters)
             {
-                parameters[(id, instance)] = stored;
-                if (instance >= 1 && instance <= LutChannelCount && lookupTable.Count > 0)
+                // Start and stop are commands: a nonzero write acts on a loaded table, and no value is kept.
+                if (id == LutStartParameter || id == LutStopParameter)
                 {
-                    if (id == LutStartParameter)
-                        lutStatus[instance] = LutG1Status.Running;
-                    else if (id == LutStopParameter)
-                        lutStatus[instance] = LutG1Status.Stopped;
+                    if ((double)stored != 0 && instance >= 1 && instance <= LutChannelCount && lookupTable.Count > 0)
+                        lutStatus[instance] = id == LutStartParameter ? LutG1Status.Running : LutG1Status.SearchingStartLine;
+                    return;
                 }
+                parameters[(id, instance)] = stored;
             }
         }
 
@@ -91,7 +89,7 @@ namespace DalveTra.MeCom.Core
                 text.AppendLine($"Uptime\tRunning\t{(DateTime.Now - bootTime).TotalSeconds:0} s");
                 text.AppendLine($"Parameters\tReady\t{parameters.Count}");
                 text.AppendLine($"LookupTable\t{lutStatus[1]}\t{lookupTable.Count} rows");
-                text.AppendLine($"Resets\tDone\t{ResetCount}");
+                text.AppendLine($"Resets\tDone\t{resetCount}");
             }
             return text.ToString();
         }
@@ -100,18 +98,22 @@ namespace DalveTra.MeCom.Core
         {
             lock (parameters)
             {
-                ResetCount++;
+                resetCount++;
+                lookupTable = new();
                 Array.Clear(lutStatus);
             }
         }
 
-        public void LoadLookupTable(List<double[]> rows)
+        /// <summary>Takes one row of the table; row 0 starts a new table. A loaded table waits for its start.</summary>
+        public void LoadLookupTableRow(int index, double[] row)
         {
             lock (parameters)
             {
-                lookupTable = rows;
+                if (index == 0)
+                    lookupTable = new();
+                lookupTable.Add(row);
                 for (int channel = 1; channel <= LutChannelCount; channel++)
-                    lutStatus[channel] = LutG1Status.Stopped;
+                    lutStatus[channel] = LutG1Status.SearchingStartLine;
             }
         }
 
@@ -127,7 +129,7 @@ namespace DalveTra.MeCom.Core
         public void ProgramFirmware(uint address, byte[] data)
         {
             lock (parameters)
-                FirmwareImage[address] = data;
+                firmwareImage[address] = data;
         }
     }
 }

@@ -62,9 +62,10 @@ namespace DalveTra.MeCom.TEC.LookupTable
             if (rows.Count == 0)
                 throw new LutG1Exception("The Lookup Table file holds no rows!");
             for (int i = 0; i < rows.Count; i++)
-                progress(100.0 * i / rows.Count, $"Sending line {i + 1} of {rows.Count}");
-            querySet.Query(device => device.LoadLookupTable(rows));
-            progress(100.0, "Table sent");
+            {
+                querySet.Query(device => device.LoadLookupTableRow(i, rows[i]));
+                progress(100.0 * (i + 1) / rows.Count, $"Sent line {i + 1} of {rows.Count}");
+            }
         }
     }
 }

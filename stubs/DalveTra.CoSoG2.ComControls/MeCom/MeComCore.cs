@@ -2,7 +2,6 @@
 // reaches the device stand-in, with the counters the statistics window shows.
 using System;
 using System.Threading;
-using DalveTra.MeCom.Core;
 
 namespace DalveTra.MeCom.Core
 {

@@ -1,22 +1,52 @@
 // Plain stand-in for OxyPlot.Wpf's PlotView (that package is not served here; OxyPlot.Core is): it holds
 // the Model and draws only a thin border and the titles of the model's series, not the plot itself.
+// The model's InvalidatePlot reaches it and redraws it; it has no tracker, zoom or controller.
+using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
-using OxyPlot;
 
 namespace OxyPlot.Wpf
 {
-    public class PlotView : FrameworkElement
+    public class PlotView : FrameworkElement, IPlotView
     {
         public static readonly DependencyProperty ModelProperty =
             DependencyProperty.Register(nameof(Model), typeof(PlotModel), typeof(PlotView),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender, OnModelChanged));
 
         public PlotModel Model
         {
             get => (PlotModel)GetValue(ModelProperty);
             set => SetValue(ModelProperty, value);
+        }
+
+        PlotModel IPlotView.ActualModel => Model;
+
+        Model IView.ActualModel => Model;
+
+        IController IView.ActualController => null;
+
+        OxyRect IView.ClientArea => new(0, 0, ActualWidth, ActualHeight);
+
+        /// <summary>Called by the model, also from other threads: the redraw goes through the dispatcher.</summary>
+        void IPlotView.InvalidatePlot(bool updateData) => Dispatcher.BeginInvoke(new Action(InvalidateVisual));
+
+        void IPlotView.HideTracker() { }
+
+        void IPlotView.ShowTracker(TrackerHitResult trackerHitResult) { }
+
+        void IPlotView.SetClipboardText(string text) { }
+
+        void IView.SetCursorType(CursorType cursorType) { }
+
+        void IView.HideZoomRectangle() { }
+
+        void IView.ShowZoomRectangle(OxyRect rectangle) { }
+
+        private static void OnModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((IPlotModel)e.OldValue)?.AttachPlotView(null);
+            ((IPlotModel)e.NewValue)?.AttachPlotView((PlotView)d);
         }
 
         protected override void OnRender(DrawingContext drawingContext)

@@ -113,7 +113,7 @@ namespace DalveTra.CoSoG2.SeSoTCP
                         break;
                     default:
                         reply = OnProcessCustomCommand?.GetInvocationList()
-                            .Select(handler => ((Func<List<string>, List<string>>)handler)(fields))
+                            .Select(handler => ((Func<List<string>, List<string>>)handler)(fields)).ToList()
                             .FirstOrDefault(r => r != null);
                         break;
                 }

@@ -40,11 +40,15 @@ namespace DalveTra.WpfCore.WindowPlace
                 window.WindowStartupLocation = WindowStartupLocation.Manual;
                 window.Left = place.Left;
                 window.Top = place.Top;
-                if (window.SizeToContent == SizeToContent.Manual)
+                // The derived window's XAML sets its own size after this: the stored size goes on once it has loaded.
+                (double width, double height) = (place.Width, place.Height);
+                window.SourceInitialized += (_, _) =>
                 {
-                    window.Width = place.Width;
-                    window.Height = place.Height;
-                }
+                    if (window.SizeToContent is SizeToContent.Manual or SizeToContent.Height)
+                        window.Width = width;
+                    if (window.SizeToContent is SizeToContent.Manual or SizeToContent.Width)
+                        window.Height = height;
+                };
                 if (place.IsOpen)
                     window.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action(window.Show));
             }
