@@ -31,13 +31,13 @@ public partial class App : Application
         System.Reflection.AssemblyName an = new(args.Name);
 
         // Splits the display name by position, so the culture is taken as the third field; a name
-        // with fewer than three fields throws here.
+        // with fewer than three fields has none.
         string[] split = args.Name.Split(',');
         string name = split[0];
-        string? culture = split[2];
+        string? culture = split.Length > 2 ? split[2] : null;
         // Satellite resource lookups for a specific culture are allowed to fail so the runtime
         // falls back to neutral resources; only other misses end the process.
-        if (name.EndsWith(".resources") && (!culture.EndsWith("neutral")))
+        if (name.EndsWith(".resources") && (culture?.EndsWith("neutral") == false))
             return null;
 
         string msg = "Assembly not found: \n" + args.Name;
