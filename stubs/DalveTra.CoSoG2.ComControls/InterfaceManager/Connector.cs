@@ -125,8 +125,7 @@ namespace DalveTra.CoSoG2.InterfaceManager
             QuerySet.VersionIsOK = device.FirmwareVersion >= FirmwareVersionMin && device.FirmwareVersion <= FirmwareVersionMax;
             if (!QuerySet.VersionIsOK)
                 return;
-            foreach (BasicParBase par in BasicParBase.Registered)
-                par.Read();
+            Poll();
             if (AreParameterLoadedCheck == null || AreParameterLoadedCheck.GetInvocationList().All(check => ((Func<bool>)check)()))
             {
                 TraceLog.Info("Connected to {0}, firmware {1}", device.Identification.Trim(), device.FirmwareVersion);
@@ -143,6 +142,7 @@ namespace DalveTra.CoSoG2.InterfaceManager
                 device.BranchId != criteria.General.BranchId ? $"branch {device.BranchId} not accepted" : null;
         }
 
+        /// <summary>Reads every registered parameter; a failed read ends the pass.</summary>
         private void Poll()
         {
             foreach (BasicParBase par in BasicParBase.Registered)
