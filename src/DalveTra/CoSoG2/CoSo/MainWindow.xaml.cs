@@ -120,18 +120,17 @@ namespace DalveTra.CoSoG2.CoSo
 			// to devices with older firmware.
 			_interfaceConnector = new()
 			{
-				FirmwareVersionMin = 6.30F,
-				FirmwareVersionMax = 6.39F,
-				FirmwareVersionFwUpdaterMin = 0.00F,
-				FirmwareVersionFwUpdaterMax = 6.39F
+				FirmwareVersionMin = GlobalSettings.FirmwareVersionMin,
+				FirmwareVersionMax = GlobalSettings.FirmwareVersionMax,
+				FirmwareVersionFwUpdaterMin = GlobalSettings.FirmwareVersionFwUpdaterMin,
+				FirmwareVersionFwUpdaterMax = GlobalSettings.FirmwareVersionFwUpdaterMax
 			};
 
 			_interfaceConnector.LiveConnectionCriteria.Ftdi.Use = true;
 			_interfaceConnector.LiveConnectionCriteria.Ftdi.TryConnecting = true;
-			// The trailing spaces are part of the identification string. The import and export
-			// calls below use the same literal, so all of them must change together.
-			_interfaceConnector.LiveConnectionCriteria.General.DeviceIdentification = "8065-TEC SW G01     ";
-			_interfaceConnector.LiveConnectionCriteria.General.BranchId = 0;
+			// The import and export calls below use the same identification string.
+			_interfaceConnector.LiveConnectionCriteria.General.DeviceIdentification = GlobalSettings.IdentificationString;
+			_interfaceConnector.LiveConnectionCriteria.General.BranchId = GlobalSettings.BranchId;
 
 			// This check is attached before StartConnecting, so it is already in place for the
 			// first connection attempt.
@@ -257,8 +256,8 @@ namespace DalveTra.CoSoG2.CoSo
 
 			// bool.Parse accepts only "true" or "false", in any letter case. Any other text for
 			// this startup argument throws while the window is loading.
-			var tmp = Core.StartupHelper.StartupArgumentHandler.Arguments.FirstOrDefault(p => p.GroupName == "GeneralOperatingMode" && p.KeyValue.Key == "AddParallelUnipolarDouble").KeyValue.Value;
-			if (tmp != null && bool.Parse(tmp))
+			var addParallelUnipolarDouble = Core.StartupHelper.StartupArgumentHandler.Arguments.FirstOrDefault(p => p.GroupName == "GeneralOperatingMode" && p.KeyValue.Key == "AddParallelUnipolarDouble").KeyValue.Value;
+			if (addParallelUnipolarDouble != null && bool.Parse(addParallelUnipolarDouble))
 			{
 				// This adds the operating mode with number 5 to the drop-down only when the
 				// startup argument is present and true.
@@ -360,7 +359,7 @@ namespace DalveTra.CoSoG2.CoSo
 			_coSoG2ComControlsRegistration.ImportConfig(new()
 			{
 				Path = path,
-				IdentificationString = "8065-TEC SW G01     ",
+				IdentificationString = GlobalSettings.IdentificationString,
 				ConfigurationSoftwareVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version,
 				IgnoreMissingImportParameters = true
 			});
@@ -371,7 +370,7 @@ namespace DalveTra.CoSoG2.CoSo
 			_coSoG2ComControlsRegistration.ExportConfig(new()
 			{
 				Path = path,
-				IdentificationString = "8065-TEC SW G01     ",
+				IdentificationString = GlobalSettings.IdentificationString,
 				ConfigurationSoftwareVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version
 			});
 		}
@@ -390,12 +389,12 @@ namespace DalveTra.CoSoG2.CoSo
 		{
 			// The reset command is only sent when the connection is ready. A ComCommandException
 			// is logged instead of shown, since the device may drop the link while it resets.
-			MeCom.Core.MeComBasicCmd tmp = new(_interfaceConnector.QuerySet);
+			MeCom.Core.MeComBasicCmd basicCmd = new(_interfaceConnector.QuerySet);
 			if (_interfaceConnector.QuerySet.IsReady)
 			{
 				try
 				{
-					tmp.ResetDevice();
+					basicCmd.ResetDevice();
 				}
 				catch (MeCom.Core.ComCommandException ex)
 				{
@@ -422,7 +421,7 @@ namespace DalveTra.CoSoG2.CoSo
 					_coSoG2ComControlsRegistration.ExportConfig(new()
 					{
 						Path = saveFileDialog.FileName,
-						IdentificationString = "8065-TEC SW G01     ",
+						IdentificationString = GlobalSettings.IdentificationString,
 						ConfigurationSoftwareVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version
 					});
 				}
@@ -449,7 +448,7 @@ namespace DalveTra.CoSoG2.CoSo
 					_coSoG2ComControlsRegistration.ImportConfig(new()
 					{
 						Path = openFileDialog.FileName,
-						IdentificationString = "8065-TEC SW G01     ",
+						IdentificationString = GlobalSettings.IdentificationString,
 						ConfigurationSoftwareVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version
 					});
 				}
