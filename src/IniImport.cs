@@ -127,7 +127,7 @@ namespace DalveTra.CoSoG2.TEC
 
             // Both channels use the same key names with the channel number inserted, e.g.
             // label_PAR_TEC2_Set_I goes to parameter 2020 instance 2.
-            for (byte i = 1; i <= (2); i++)
+            for (byte i = 1; i <= 2; i++)
             {
                 Import($"label_PAR_TEC{i}_MODE", 2000, i, new string[][] {
 								new[]{ "Current/Voltage", "Static Current/Voltage", "Live Current/Voltage" },
@@ -266,7 +266,7 @@ namespace DalveTra.CoSoG2.TEC
                 Import($"label_PAR_SUPPLY_LIM_ERR_TIME{i}", 6320, i);
             }
 
-            for (byte i = 1; i <= (4); i++)
+            for (byte i = 1; i <= 4; i++)
             {
                 Import($"label_PAR_DISP_ALT_MODE{i}", 6023, i);
                 // Display texts are passed as raw strings through SetValue rather than through the
@@ -278,7 +278,7 @@ namespace DalveTra.CoSoG2.TEC
                 if (iniDic.TryGetValue($"label_PAR_DISP_STARTUP_TEXT{i}", out value))
                     DirectAccess.SetValue(6026, i, value);
             }
-            for (byte i = 1; i <= (8); i++)
+            for (byte i = 1; i <= 8; i++)
             {
                 Import($"label_PAR_PBC_GPIO_FUNC{i}", 6100, i);
                 Import($"label_PAR_PBC_GPIO_LOGIC{i}", 6101, i);

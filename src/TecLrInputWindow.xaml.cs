@@ -35,9 +35,9 @@ namespace DalveTra.CoSoG2.TEC
         /// </summary>
         private List<string> SeSoTCPCommandHandler_OnProcessCustomCommand(List<string> rxFields)
         {
-            if((string)rxFields[1] == "LRx")
+            if(rxFields[1] == "LRx")
             {
-                if ((string)rxFields[2] == "LoadDefault")
+                if (rxFields[2] == "LoadDefault")
                 {
                     // Invoke blocks until the values are written, so "OK" is only sent after the
                     // writes are done.
