@@ -39,7 +39,7 @@ namespace DalveTra.CoSoG2.TEC
 
         public bool LinkTimeAxes
         {
-            get => (bool)Props.Get(true);
+            get => Props.Get(true);
             set => Props.Set(value);
         }
         public PlotModel TempPlotModel0 => tempPlotModels[0];
@@ -59,7 +59,7 @@ namespace DalveTra.CoSoG2.TEC
             mainWindow = (MainWindow)Application.Current.MainWindow;
 
             // Initialize PlotModel
-            for (int iModel = 0; iModel < 2; iModel++)
+            for (int iModel = 0; iModel < nrOfGraphs; iModel++)
             {
                 tempPlotModels[iModel] = new PlotModel();
                 tempPlotModels[iModel].Legends.Add(new Legend
@@ -74,7 +74,7 @@ namespace DalveTra.CoSoG2.TEC
                     Position = AxisPosition.Bottom,
                     StringFormat = "HH:mm:ss",
                     IntervalType = DateTimeIntervalType.Seconds,
-                    IntervalLength = 50,
+                    IntervalLength = GraphSettings.DateTimeAxisSettings.IntervalLength,
                     MajorGridlineStyle = LineStyle.Dash,
                     TitleFontWeight = OxyPlot.FontWeights.Bold,
                     Minimum = DateTimeAxis.ToDouble(graphStartDateTime),
@@ -85,8 +85,8 @@ namespace DalveTra.CoSoG2.TEC
                 tempPlotModels[iModel].Axes.Add(new LinearAxis
                 {
                     Position = AxisPosition.Right,
-                    MinimumPadding = 1,
-                    MaximumPadding = 1,
+                    MinimumPadding = GraphSettings.LinearAxisSettings.Padding,
+                    MaximumPadding = GraphSettings.LinearAxisSettings.Padding,
                     MajorGridlineStyle = LineStyle.Dash,
                     TitleFontWeight = OxyPlot.FontWeights.Bold
                 });
@@ -113,7 +113,7 @@ namespace DalveTra.CoSoG2.TEC
 
             // A set per chart keeps each unit only once in the axis title, e.g. two series in °C
             // and one in A give "°C, A".
-            var yAxisUnitSets = new HashSet<string>[2] { new HashSet<string>(), new HashSet<string>() }; // To avoid duplicates
+            var yAxisUnitSets = new HashSet<string>[nrOfGraphs] { new HashSet<string>(), new HashSet<string>() }; // To avoid duplicates
             foreach (var (value, i) in captureItems.Select((value, i) => (value, i)))
             {
                 int graphIndex = value.GraphAssignmentIndex;
@@ -124,7 +124,7 @@ namespace DalveTra.CoSoG2.TEC
                 {
                     Title = $"{value.MeParID}.{value.MeParInst}\t{value.ParShortName}",
                     ItemsSource = seriesCollection,
-                    StrokeThickness = 3,
+                    StrokeThickness = GraphSettings.StrokeThickness,
                     TrackerFormatString = $"Parameter:\t{value.MeParID}.{value.MeParInst} - {value.ParShortName}\n" +
                                              $"DateTime:\t{{2}}\n" +
                                              $"Value:\t\t{{4:0.#####}} {value.ParUnit}"
