@@ -37,12 +37,12 @@ namespace DalveTra.CoSoG2.TEC
             tutOverview.Name = "Configuration Software Advanced";
 
 
-            string msg1 =
+            string msgStart =
                 $"This tutorial shows all the additional icons and blocks of the Software.";
 
             // Each step points at a control by its name string. Renaming a control in the main
             // window breaks the matching step without any compile error.
-            tutOverview.Steps.Add(new Step(mainWindow, "btnTutorial", "Configuration Software Advanced", msg1, PlacementMode.Right));
+            tutOverview.Steps.Add(new Step(mainWindow, "btnTutorial", "Configuration Software Advanced", msgStart, PlacementMode.Right));
 
 
 

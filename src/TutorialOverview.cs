@@ -30,10 +30,10 @@ namespace DalveTra.CoSoG2.TEC
             tutOverview.Name = "Tutorial Overview";
 
 
-            string msg1 =
+            string msgStart =
                 $"Ideally, the tutorials should be worked through from top to bottom. Some tutorials can only be started if a device is connected, because the content depends on the connected controller. Please note, that changes made during the tutorial are taking effect on the controller (such as turning on the output).";
 
-            var overviewStep = new Step(mainWindow, "btnTutorial", "Tutorial Selection", msg1, PlacementMode.Right);
+            var overviewStep = new Step(mainWindow, "btnTutorial", "Tutorial Selection", msgStart, PlacementMode.Right);
 
 
             // Paths must be initialised before any Add call, because the Step constructor is not

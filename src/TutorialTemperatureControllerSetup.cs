@@ -33,10 +33,10 @@ namespace DalveTra.CoSoG2.TEC
             tutorial.Steps = new List<Step>();
             tutorial.Name = "Temperature Controller Setup";
 
-            string msg1 =
+            string msgStart =
                 $"In this tutorial, the temperature controller is put into operation to regulate a temperature (object) to a defined target temperature using a Peltier element. It is important that the previous tutorials have been completed, otherwise this tutorial will probably not lead to the desired result.";
 
-            tutorial.Steps.Add(new Step(mainWindow, "btnTutorial", "Temperature Controller Setup", msg1, PlacementMode.Right));
+            tutorial.Steps.Add(new Step(mainWindow, "btnTutorial", "Temperature Controller Setup", msgStart, PlacementMode.Right));
 
 
 
