@@ -27,11 +27,11 @@ namespace DalveTra.CoSoG2.TEC.Tests
 
         private static Connector Connect()
         {
-            var interfaceConnector = new Connector { FirmwareVersionMin = 6.30F, FirmwareVersionMax = 6.39F };
+            var interfaceConnector = new Connector { FirmwareVersionMin = GlobalSettings.FirmwareVersionMin, FirmwareVersionMax = GlobalSettings.FirmwareVersionMax };
             interfaceConnector.LiveConnectionCriteria.Ftdi.Use = true;
             interfaceConnector.LiveConnectionCriteria.Ftdi.TryConnecting = true;
             interfaceConnector.LiveConnectionCriteria.General.DeviceIdentification = GlobalSettings.IdentificationString;
-            interfaceConnector.LiveConnectionCriteria.General.BranchId = 0;
+            interfaceConnector.LiveConnectionCriteria.General.BranchId = GlobalSettings.BranchId;
             interfaceConnector.AreParameterLoadedCheck += DirectAccess.AreBasicParComsInitialized;
             interfaceConnector.StartConnecting();
             DirectAccess.Initialize();
